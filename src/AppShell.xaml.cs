@@ -1,0 +1,10 @@
+namespace Belbeza
+{
+    public partial class AppShell : Shell
+    {
+        public AppShell()
+        {
+            InitializeComponent();
+        }
+    }
+}
