@@ -1,9 +1,10 @@
 using Belbeza.Interfaces;
 using Belbeza.Repository;
 using Belbeza.Repositories;
-using Belbeza.Resources.Styles;
 using Belbeza.Views;
 using Belbeza.Utils;
+using Belbeza.Repository.Sql;
+using Microsoft.EntityFrameworkCore;
 
 namespace Belbeza
 {
@@ -16,6 +17,7 @@ namespace Belbeza
         public App()
         {
             InitializeComponent();
+            Repository = new BelbezaRepositoryGateway(new DbContextOptionsBuilder<BelbezaContext>(), Preferences.Default.Get("authToken", ""));
             HttpApiClient.hardwareId = (new DeviceInfo()).GetDeviceID();
             MainPage = new NavigationPage(new LoginPage());
         }

@@ -6,11 +6,9 @@ using Android.Provider;
 using Com.Cipherlab.Barcode;
 using Com.Cipherlab.Barcode.Decoder;
 using Com.Cipherlab.Barcode.Decoderparams;
-using Com.Cipherlab.Rfid;
 using Com.Cipherlab.Rfid.Rfidmodels;
 using Com.Cipherlab.Rfidapi;
 using System.Diagnostics.Metrics;
-using Belbeza.Views.MainMenu.Repository.Delivery.ScanTemplate;
 using Application = Android.App.Application;
 using Constant = Com.Cipherlab.Barcode.Decoder.Constant;
 

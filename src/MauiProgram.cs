@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Logging;
 using Belbeza.Repositories;
-using Belbeza.Resources.Styles;
 using ZXing.Net.Maui;
 using ZXing.Net.Maui.Controls;
 using Microsoft.Maui.Handlers;

@@ -19,7 +19,7 @@ namespace Belbeza.Repositories;
 
 public class HttpApiClient {
 
-    private static string loginBaseUrl = "https://rfid-login.example/v1/";
+    private static string loginBaseUrl = Environment.GetEnvironmentVariable("LOGIN_BASE_URL") ?? "https://rfid-login.example/v1/";
     public static string hardwareId = "TEST";
     public static string databaseId = "QU";
    

@@ -1,5 +1,4 @@
 using Belbeza.ViewModels.Helpers;
-using Belbeza.Models.Enums;
 using Belbeza.Utils;
 using System.Collections.Concurrent;
 namespace Belbeza.ViewModels;

@@ -66,7 +66,7 @@ namespace Belbeza.Repository.Rest
 
         private HttpClient BaseClient()
         {
-            var baseUrl = isTestMode ? "http://203.0.113.10:45469/" : "https://go.example/";
+            var baseUrl = Environment.GetEnvironmentVariable("REST_BASE_URL") ?? (isTestMode ? "http://203.0.113.10:45469/" : "https://go.example/");
             HttpClient client = new HttpClient { BaseAddress = new Uri(baseUrl) };
             return client;
         }

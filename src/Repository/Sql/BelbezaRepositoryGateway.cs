@@ -11,6 +11,7 @@ namespace Belbeza.Repository.Sql
         private readonly string _authToken;
         public BelbezaRepositoryGateway(DbContextOptionsBuilder<BelbezaContext> dbOptionsBuilder, string authToken)
         {
+            _dbOptions = dbOptionsBuilder.Options;
             _authToken = authToken;
         }
         public ILoginRepository Login => new LoginRepository(new BelbezaContext(_dbOptions), _authToken);

@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using Belbeza.Models;
-using Belbeza.Repository.Extensions;
 using Belbeza.Repository.Interface;
 
 namespace Belbeza.Repository.SqlRest

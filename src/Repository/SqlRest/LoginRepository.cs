@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Belbeza.Models;
-using Belbeza.Repository.Extensions;
 using Belbeza.Repository.Interface;
 using Belbeza.Repository.Rest;
 using Belbeza.Repository.Sql;

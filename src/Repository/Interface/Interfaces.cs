@@ -1,0 +1,24 @@
+using Belbeza.Models;
+using Belbeza.Repository.Interface;
+
+namespace Belbeza.Repository.Interface
+{
+    public interface ILoginRepository
+    {
+        Task<List<Login>> GetUserList();
+    }
+
+    public interface IJsonRepository
+    {
+        Task<List<EBaleData>> GetEquipmentList(string eBaleID, string hardwardID);
+    }
+}
+
+namespace Belbeza.Repository
+{
+    public interface IBelbezaRepositoryGateway
+    {
+        ILoginRepository Login { get; }
+        IJsonRepository Json { get; }
+    }
+}
