@@ -85,7 +85,7 @@ public class Phone : IDisposable
         .PutExtra("EPC_length", epc.Length / 2).PutExtra("TID_length", 0).PutExtra("ReadData_length", 0);
 
     // runs one step on the main thread, lets the app finish what it started, then tells the screen
-    string Act(Action step)
+    public string Act(Action step)
     {
         var before = SynchronizationContext.Current;
         SynchronizationContext.SetSynchronizationContext(loop);
