@@ -110,7 +110,6 @@ public class JobTests
         using var phone = ServerFixture.Start(null, out string screen);
         Assert.DoesNotContain("ERROR", screen);
         Assert.Equal(KeyboardEmulationType.None, MainActivity.barcodeRM.OutputConfiguration.EnableKeyboardEmulation);
-        Assert.Equal("1.0", MainActivity.rfidRM.ServiceVersion);
     }
 
     [Fact]

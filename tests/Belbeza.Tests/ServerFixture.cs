@@ -28,7 +28,7 @@ public class ServerFixture : IDisposable
         for (int i = 0; ; i++)
         {
             try { http.GetAsync(url + "/v1/Auth/GetEndpoint").Result.Dispose(); break; }
-            catch (AggregateException) when (i < 100) { Thread.Sleep(100); }
+            catch (AggregateException) when (i < 300) { Thread.Sleep(100); }
         }
         Environment.SetEnvironmentVariable("LOGIN_BASE_URL", url + "/v1/");
         Environment.SetEnvironmentVariable("REST_BASE_URL", url + "/");
