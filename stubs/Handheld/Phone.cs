@@ -49,11 +49,12 @@ public class Phone : IDisposable
 
     public string Run(string line)
     {
-        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        string command = words.Length > 0 ? words[0] : "show";
-        string name = words.Length > 1 ? words[1] : "";
-        string rest = words.Length > 2 ? words[2] : "";
-        string all = line.Trim().Length > command.Length ? line.Trim().Substring(command.Length).Trim() : "";
+        string[] words = line.Trim().Split(' ', 2);
+        string command = words[0] == "" ? "show" : words[0];
+        string all = words.Length > 1 ? words[1].Trim() : "";
+        string[] nameAndText = all.Split(' ', 2);
+        string name = nameAndText[0];
+        string rest = nameAndText.Length > 1 ? nameAndText[1] : "";
         return command switch
         {
             "show" => Act(() => { }),
