@@ -31,6 +31,7 @@ namespace Belbeza.Utils
         public static void reloadPrefixList(JArray prefixes)
         {
             rfidPrefixList = new List<RfidTagPrefix>();
+            defaultRfidTagPrefix = null;
             int n = prefixes.Count;
             for(int i = 0; i < n; i++)
             {

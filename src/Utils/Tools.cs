@@ -282,7 +282,7 @@ namespace Belbeza.Utils
             }
             if (obj is short || obj is int || obj is long)
             {
-                return Convert.ToInt16(obj) >= 1;
+                return Convert.ToInt64(obj) >= 1;
             }
             String str = obj.ToString().ToLower();
             if ("1".Equals(str) || "y".Equals(str) || "yes".Equals(str)

@@ -60,6 +60,8 @@ public partial class LoginPage : ContentPage
         }
         else
         {
+            SecureStorage.Default.Remove("Password");
+            Preferences.Default.Remove("Password");
             Preferences.Default.Set("rememberPassword", "false");
         }
 

@@ -20,9 +20,18 @@ public class JobTests
         {
             ServerFixture.LogIn(first, "sam", "sam-pass");
         }
-        using var second = ServerFixture.Start(data, out string screen);
-        Assert.Contains("Entry txtLoginId: sam\n", screen);
-        Assert.Contains("Entry txtPassword: sam-pass\n", screen);
+        using (var second = ServerFixture.Start(data, out string screen))
+        {
+            Assert.Contains("Entry txtLoginId: sam\n", screen);
+            Assert.Contains("Entry txtPassword: sam-pass\n", screen);
+            // logging in without remember-me forgets the password, also after a logout
+            second.Run("check chkRememberMe off");
+            second.Run("tap Login");
+            second.Run("tap Settings");
+            second.Run("tap btnLogout");
+        }
+        using var third = ServerFixture.Start(data, out string opened);
+        Assert.Contains("Entry txtPassword: \n", opened);
     }
 
     [Fact]

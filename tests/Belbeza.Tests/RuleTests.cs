@@ -19,6 +19,7 @@ public class RuleTests
         Assert.Equal(7L, Tools.toLong("7.5"));
         Assert.True(Tools.toBoolean("Yes"));
         Assert.True(Tools.toBoolean(2));
+        Assert.True(Tools.toBoolean(100000L));
         Assert.False(Tools.toBoolean("maybe"));
         Assert.True(Tools.toBoolean("", true));
         Assert.Equal(0.0, Tools.toDouble(double.NaN));
@@ -85,8 +86,9 @@ public class RuleTests
         validation.AddValidationError("Month", "out of range");
         var more = new ValidationErrorException();
         more.AddValidationError("Date", "missing");
+        more.AddValidationError("Month", "too late");
         validation.Add(more);
-        Assert.Equal(["Date", "Month"], validation.GetValidationErrors().Select(e => e.propertyName).Order());
+        Assert.Equal(["Date: missing", "Month: too late"], validation.GetValidationErrors().Select(e => e.propertyName + ": " + e.errorMessage).Order());
     }
 
     [Fact]

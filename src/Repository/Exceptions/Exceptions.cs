@@ -98,19 +98,19 @@ namespace Belbeza.Repository.Exceptions
 
         public void AddValidationError(string propertyName, ValidationError validationError)
         {
-            errors.Add(propertyName, validationError);
+            errors[propertyName] = validationError;
         }
 
         public void AddValidationError(string propertyName, string errorMessage)
         {
-            errors.Add(propertyName, new ValidationError(propertyName, errorMessage));
+            errors[propertyName] = new ValidationError(propertyName, errorMessage);
         }
 
         public void Add(ValidationErrorException errors)
         {
             if (errors != null && errors.errors != null)
             {
-                this.errors = this.errors.Union(errors.errors).ToDictionary(k => k.Key, v => v.Value);
+                this.errors = this.errors.Union(errors.errors).GroupBy(k => k.Key).ToDictionary(g => g.Key, g => g.Last().Value);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Belbeza.Repository.Rest
     class HttpHelper
     {
         private String _authToken;
-        private bool isTestMode = true;
+        private bool isTestMode = false;
         public HttpHelper(string authToken)
         {
             _authToken = authToken;
@@ -37,6 +37,7 @@ namespace Belbeza.Repository.Rest
             {
                 HttpResponseMessage response = await client.GetAsync(url);
                 var statusCode = response.StatusCode;
+                response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync();
             }
         }
@@ -47,19 +48,20 @@ namespace Belbeza.Repository.Rest
             {
                 var response = await client.PostAsync(url, new JsonStringContent(bodyObject));
                 var statusCode = response.StatusCode;
+                response.EnsureSuccessStatusCode();
                 return await response.Content.ReadAsStringAsync();
             }
         }
 
         private string GetUrl(string endPoint, Dictionary<string, string> urlParameters){
             StringBuilder buf = new StringBuilder(endPoint);
-            buf.AppendFormat("?AuthToken={0}", _authToken);
+            buf.AppendFormat("?AuthToken={0}", Uri.EscapeDataString(_authToken));
             if (urlParameters == null)
             {
                 return buf.ToString();
             }
             foreach(KeyValuePair<string, string> para in urlParameters){
-                buf.AppendFormat("&{0}={1}", para.Key, para.Value);
+                buf.AppendFormat("&{0}={1}", Uri.EscapeDataString(para.Key), Uri.EscapeDataString(para.Value));
             }
             return buf.ToString();
         }
