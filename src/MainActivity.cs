@@ -85,7 +85,7 @@ public class MainActivity : MauiAppCompatActivity
             if (intent.Action == "com.cipherlab.rfidservice.SERVICE_TAG_DATA")
             {
                 var type = intent.GetIntExtra("type", -1);
-                var respone = intent.GetIntExtra("response", -1);
+                var response = intent.GetIntExtra("response", -1);
                 var RSSI = intent.GetDoubleExtra("rssi", 0);
                 var PC = intent.GetStringExtra("PC");
                 var EPC = intent.GetStringExtra("EPC");
@@ -95,7 +95,7 @@ public class MainActivity : MauiAppCompatActivity
                 var TIDLength = intent.GetIntExtra("TID_length", 0);
                 var readDataLength = intent.GetIntExtra("ReadData_length", 0);
 
-                var data = new Utils.RfidTagData(type, respone, RSSI, PC, EPC, TID, readData, EPCLength, TIDLength, readDataLength);
+                var data = new Utils.RfidTagData(type, response, RSSI, PC, EPC, TID, readData, EPCLength, TIDLength, readDataLength);
                 App.OnRfidTagRead(data);
             }
             else if(intent.Action == "com.cipherlab.rfidservice.SERVICE_CONNECTED")

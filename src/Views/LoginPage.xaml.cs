@@ -103,7 +103,7 @@ public partial class LoginPage : ContentPage
         {
             return await belbezaRepository.Login(userName, password);
         }
-        catch (Exception ex1)
+        catch (Exception)
         {
             await Application.Current.MainPage.DisplayAlert("Login failed", "Please Contact Administrator", "Cancel");
         }

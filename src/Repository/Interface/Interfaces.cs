@@ -10,7 +10,7 @@ namespace Belbeza.Repository.Interface
 
     public interface IJsonRepository
     {
-        Task<List<EBaleData>> GetEquipmentList(string eBaleID, string hardwardID);
+        Task<List<EBaleData>> GetEquipmentList(string eBaleID, string hardwareID);
     }
 }
 

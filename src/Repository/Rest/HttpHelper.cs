@@ -36,7 +36,6 @@ namespace Belbeza.Repository.Rest
             using (var client = BaseClient())
             {
                 HttpResponseMessage response = await client.GetAsync(url);
-                var statusCode = response.StatusCode;
                 response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStringAsync();
             }
@@ -47,7 +46,6 @@ namespace Belbeza.Repository.Rest
             using (var client = BaseClient())
             {
                 var response = await client.PostAsync(url, new JsonStringContent(bodyObject));
-                var statusCode = response.StatusCode;
                 response.EnsureSuccessStatusCode();
                 return await response.Content.ReadAsStringAsync();
             }

@@ -19,10 +19,10 @@ namespace Belbeza.Repository.Rest
         }
 
 
-        public async System.Threading.Tasks.Task<List<EBaleData>> GetEquipmentList(string eBaleID, String hardwardID){
+        public async System.Threading.Tasks.Task<List<EBaleData>> GetEquipmentList(string eBaleID, String hardwareID){
             Dictionary<String, String> urlParameters = new Dictionary<string, string>();
             urlParameters.Add("eBaleID", eBaleID);
-            urlParameters.Add("hardwardID", hardwardID);
+            urlParameters.Add("hardwardID", hardwareID);
             string json = await _http.InvokeApiGetCall("api/belbeza/GetEGData", urlParameters);
             EBaleDataResponse result = JsonConvert.DeserializeObject<EBaleDataResponse>(json);
             if(result == null){
